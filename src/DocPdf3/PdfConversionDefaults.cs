@@ -191,7 +191,7 @@ namespace DocPdf3
         /// <summary>blockquoteのborder-widthのデフォルト値</summary>
         public const float DEF_BLOCKQUOTE_BORDER_WIDTH = 0.1f;
         /// <summary>blockquoteのbackground-colorのデフォルト値</summary>
-        public static iTextSharp.text.Color DEF_BLOCKQUOTE_BACKGROUND_COLOR = iTextSharp.text.Color.WHITE;
+        public static iTextSharp.text.BaseColor DEF_BLOCKQUOTE_BACKGROUND_COLOR = iTextSharp.text.BaseColor.White;
 
 
         /// <summary>preのborder-styleのデフォルト値</summary>
@@ -199,7 +199,7 @@ namespace DocPdf3
         /// <summary>preのborder-widthのデフォルト値</summary>
         public const float DEF_PRE_BORDER_WIDTH = 0.1f;
         /// <summary>preのbackground-colorのデフォルト値</summary>
-        public static iTextSharp.text.Color DEF_PRE_BACKGROUND_COLOR = iTextSharp.text.Color.WHITE;
+        public static iTextSharp.text.BaseColor DEF_PRE_BACKGROUND_COLOR = iTextSharp.text.BaseColor.White;
         /// <summary>preのmargin-leftのデフォルト値</summary>
         public const float DEF_PRE_MARGIN_LEFT = 0f;
         /// <summary>preのfont-familyのデフォルト値</summary>
@@ -225,7 +225,7 @@ namespace DocPdf3
         public const int DEF_TABLE_ALIGN = ALIGN_LEFT;
 
         /// <summary>thのbackground-colorのデフォルト値</summary>
-        public static iTextSharp.text.Color DEF_TH_BACKGROUND_COLOR = new Color(0xE7, 0xE7, 0xE7);
+        public static iTextSharp.text.BaseColor DEF_TH_BACKGROUND_COLOR = new BaseColor(0xE7, 0xE7, 0xE7);
         /// <summary>thのalignのデフォルト値</summary>
         public const int DEF_TH_TEXT_ALIGN = ALIGN_LEFT;
         /// <summary>

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using iTextSharp.text;
 using iTextSharp.text.html;
 using iTextSharp.text.pdf;
+using Color = iTextSharp.text.BaseColor;
 using iTextSharp.text.xml;
 
 
@@ -371,7 +372,7 @@ namespace DocPdf3
 			}
 			catch (Exception)
 			{
-				return Color.BLACK;
+				return Color.Black;
 			}
 			// ToArgb packs alpha into the top byte along with the RGB.
 			return new Color(source.ToArgb());

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 using iTextSharp.text;
 using iTextSharp.text.pdf;
+using Color = iTextSharp.text.BaseColor;
 
 namespace DocPdf3
 {
@@ -277,7 +278,7 @@ namespace DocPdf3
                     else
                     {
                         ph = DoLineText(a1);
-                        ph.Add(Chunk.NEWLINE);
+                        ph.Add(Chunk.Newline);
                         FDocument.Add(ph);
                     }
                 }
@@ -458,12 +459,12 @@ namespace DocPdf3
                     }
                     else if (s == "<br>")
                     {
-                        ph.Add(Chunk.NEWLINE);
+                        ph.Add(Chunk.Newline);
                         writeTextDone = true;
                     }
                     if (s.Length > 7 && s.Substring(0, 7) == "<a href")
                     {
-                        ft = new iTextSharp.text.Font(FBaseFontMincho, FFontDic["body"].Size, Font.NORMAL, Color.BLUE);
+                        ft = new iTextSharp.text.Font(FBaseFontMincho, FFontDic["body"].Size, Font.NORMAL, Color.Blue);
                         ck = new Chunk(ss[++m], ft);
                         ck.SetLocalGoto(GetLocalGotoName(s));
                         ph.Add(ck);
@@ -567,7 +568,7 @@ namespace DocPdf3
 
             // The empty item adds space after the list. Size - 1 then gives the number of source
             // lines.
-            ls.Add("");
+            ls.Add(new iTextSharp.text.ListItem(""));
             FDocument.Add(ls);
             // Returns the number of items minus the padding item. The caller's i++ adds that line
             // back.
@@ -630,7 +631,7 @@ namespace DocPdf3
                     break;
                 }
                 ph.Add(DoLineText(list[i]));
-                ph.Add(Chunk.NEWLINE);
+                ph.Add(Chunk.Newline);
                 lineCount++;
             }
 
@@ -653,8 +654,8 @@ namespace DocPdf3
             float lh = FFontDic["body"].Size;
             Phrase ph = new Phrase(lh);
             ph.Font = FFontDic["body"];
-            ph.Add(" ");
-            ph.Add(Chunk.NEWLINE);
+            ph.Add(new Chunk(" ", ph.Font));
+            ph.Add(Chunk.Newline);
             FDocument.Add(ph);
         }
 
@@ -818,7 +819,7 @@ namespace DocPdf3
             }
 
             FDocument.Add(table);
-            FDocument.Add(Chunk.NEWLINE);
+            FDocument.Add(Chunk.Newline);
             return rows.Count;
         }
 
@@ -880,7 +881,7 @@ namespace DocPdf3
                 ls.Add(li);
             }
 
-            ls.Add("");
+            ls.Add(new iTextSharp.text.ListItem(""));
             FDocument.Add(ls);
             return ls.Size - 1;
         }
@@ -905,7 +906,7 @@ namespace DocPdf3
             catch
             {
                 // 失敗した場合は　黒を返す
-                return Color.BLACK;
+                return Color.Black;
             }
 
             return new Color(sc1.ToArgb());
@@ -984,13 +985,14 @@ namespace DocPdf3
 
         private void ReadFromIniFile()
         {
-            // The fonts are static and built on each construction. Font paths are fixed Windows
-            // paths, and CreateFont fails if a file is missing.
-            FBaseFontMincho = BaseFont.CreateFont(@"c:\windows\fonts\msmincho.ttc,0", BaseFont.IDENTITY_H, false);
-            FBaseFontPMincho = BaseFont.CreateFont(@"c:\windows\fonts\msmincho.ttc,1", BaseFont.IDENTITY_H, false);
-            FBaseFontGothic = BaseFont.CreateFont(@"c:\windows\fonts\msgothic.ttc,0", BaseFont.IDENTITY_H, false);
-            FBaseFontPGothic = BaseFont.CreateFont(@"c:\windows\fonts\msgothic.ttc,1", BaseFont.IDENTITY_H, false);
-            FBaseFontArial = BaseFont.CreateFont(@"c:\windows\fonts\arialbd.ttf", BaseFont.IDENTITY_H, false);
+            // The fonts are static and built on each construction. Font files are taken from the
+            // system fonts folder, and CreateFont fails if a file is missing.
+            string fonts = Environment.GetFolderPath(Environment.SpecialFolder.Fonts);
+            FBaseFontMincho = BaseFont.CreateFont(Path.Combine(fonts, "msmincho.ttc,0"), BaseFont.IDENTITY_H, false);
+            FBaseFontPMincho = BaseFont.CreateFont(Path.Combine(fonts, "msmincho.ttc,1"), BaseFont.IDENTITY_H, false);
+            FBaseFontGothic = BaseFont.CreateFont(Path.Combine(fonts, "msgothic.ttc,0"), BaseFont.IDENTITY_H, false);
+            FBaseFontPGothic = BaseFont.CreateFont(Path.Combine(fonts, "msgothic.ttc,1"), BaseFont.IDENTITY_H, false);
+            FBaseFontArial = BaseFont.CreateFont(Path.Combine(fonts, "arialbd.ttf"), BaseFont.IDENTITY_H, false);
 
             melnolin.clsIniFile ini = new melnolin.clsIniFile(FIniFileName);
             FFontDic = new Dictionary<string, iTextSharp.text.Font>();

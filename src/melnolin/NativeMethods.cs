@@ -28,7 +28,7 @@ namespace melnolin
 			string appName,
 			string keyName,
 			string defValue,
-			char[] result,
+			[Out] char[] result,
 			int size,
 			string fileName);
 
