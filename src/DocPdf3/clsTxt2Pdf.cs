@@ -83,11 +83,11 @@ namespace DocPdf3
             // The constructor creates the file and opens the document right away. Close must be
             // called to finish the PDF.
             FWriter = PdfWriter.GetInstance(FDocument, new FileStream(pdfFileName, FileMode.Create));
-            FDocument.Open();
 
             // Fonts have to be loaded here, because the footer set up in ReadFromIniFile needs
-            // FFontDic.
+            // FFontDic. The document is opened after it, so page 1 has the footer too.
             ReadFromIniFile();
+            FDocument.Open();
         }
 
         /// <summary>
@@ -218,7 +218,8 @@ namespace DocPdf3
             Phrase ph;
 
             // Starts at 1 because line 0 is always taken as the title. Handlers that consume
-            // several lines return the count, so the loop skips past them.
+            // several lines return the count after the first, so the loop's i++ lands on the next
+            // line.
             for (int i = 1; i < list.Count; i++)
             {
                 a1 = list[i];
@@ -245,15 +246,12 @@ namespace DocPdf3
                 }
                 else if (ss.StartsWith("・"))
                 { // 順序なしリスト
-                    // DoUnorderList counts ls.Size - 1, which is one fewer than the lines it read.
-                    // The loop's own i++ makes up that one.
                     i += DoUnorderList(list, i);
                 }
                 else
                 {
-                    // The unescaped dot matches any character, so "1) " is also treated as a list
-                    // item. DoOrderList uses the same pattern.
-                    m = Regex.Match(ss, "^[0-9]+. ");
+                    // Only "1. " starts an item. DoOrderList uses the same pattern.
+                    m = Regex.Match(ss, @"^[0-9]+\. ");
                     if (m.Success)
                     { // 順序リスト
                         i += DoOrderList(list, i);
@@ -270,8 +268,6 @@ namespace DocPdf3
                     }
                     else if (a1.IndexOf('\t') >= 0)
                     {
-                        // DoTable returns all the lines it consumed. Together with i++ this skips
-                        // the next line after the table without processing it.
                         i += DoTable(list, i);
 
                     }
@@ -552,7 +548,7 @@ namespace DocPdf3
             for (int i = index; i < list.Count; i++)
             {
                 s = list[i].TrimStart();
-                Match m = Regex.Match(s, "^[0-9]+. ");
+                Match m = Regex.Match(s, @"^[0-9]+\. ");
                 if (!m.Success)
                 {
                     break;
@@ -570,9 +566,8 @@ namespace DocPdf3
             // lines.
             ls.Add(new iTextSharp.text.ListItem(""));
             FDocument.Add(ls);
-            // Returns the number of items minus the padding item. The caller's i++ adds that line
-            // back.
-            return ls.Size - 1;
+            // Returns the lines after the first one. The caller's i++ moves past that one.
+            return ls.Size - 2;
         }
 
         /// <summary>
@@ -820,7 +815,8 @@ namespace DocPdf3
 
             FDocument.Add(table);
             FDocument.Add(Chunk.Newline);
-            return rows.Count;
+            // Returns the lines after the first one. The caller's i++ moves past that one.
+            return rows.Count - 1;
         }
 
         private void DoTitle(string s, string fileName)
@@ -871,11 +867,10 @@ namespace DocPdf3
 
             for (int i = index; i < list.Count; i++)
             {
-                // List lines are checked before trimming, so an indented ・ ends the list here even
-                // though the caller matched it after TrimStart.
-                if (!list[i].StartsWith("・")) break;
+                s = list[i].TrimStart();
+                if (!s.StartsWith("・")) break;
 
-                s = list[i].TrimStart('・');
+                s = s.TrimStart('・');
                 iTextSharp.text.ListItem li = new iTextSharp.text.ListItem(s, FFontDic["body"]);
                 li.Leading = FFontDic["body"].Size + FLineSpace;
                 ls.Add(li);
@@ -883,7 +878,8 @@ namespace DocPdf3
 
             ls.Add(new iTextSharp.text.ListItem(""));
             FDocument.Add(ls);
-            return ls.Size - 1;
+            // Returns the lines after the first one. The caller's i++ moves past that one.
+            return ls.Size - 2;
         }
 
         /// <summary>

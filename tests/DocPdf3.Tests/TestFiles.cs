@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using UglyToad.PdfPig;
+using UglyToad.PdfPig.Content;
 using Xunit;
 
 namespace DocPdf3.Tests
@@ -27,14 +28,23 @@ namespace DocPdf3.Tests
             return path;
         }
 
-        /// <summary>[Pdf]・[Customize] の既定値に extra の行を足した設定ファイル</summary>
-        public static string Ini(string folder, string extra = "")
+        /// <summary>
+        /// 同梱の DocPdf3.ini の "Key=Value" 行を lines で置き換えた設定ファイル。
+        /// 同梱の設定にないキーは最後のセクション [Keyword] に入る。
+        /// </summary>
+        public static string Ini(string folder, params string[] lines)
         {
-            return Write(folder, "DocPdf3.ini", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DocPdf3.ini")) + extra);
+            List<string> ini = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DocPdf3.ini")).ToList();
+            foreach (string line in lines)
+            {
+                int index = ini.FindIndex(l => l.StartsWith(line.Split('=')[0] + "="));
+                if (index >= 0) ini[index] = line; else ini.Add(line);
+            }
+            return Write(folder, "DocPdf3.ini", string.Join("\n", ini) + "\n");
         }
 
         /// <summary>text を a.txt に書いて clsTxt2Pdf で変換し、PDF を開く</summary>
-        public static PdfDocument Convert(string text, string ini = "", string css = "")
+        public static PdfDocument Convert(string text, string css = "", params string[] ini)
         {
             string folder = NewFolder();
             string pdfFileName = Path.Combine(folder, "out.pdf");
@@ -44,9 +54,13 @@ namespace DocPdf3.Tests
             return PdfDocument.Open(pdfFileName);
         }
 
-        public static string AllText(PdfDocument document)
+        /// <summary>頁の文字を上から行ごとに、行の中は左から並べたテキスト</summary>
+        public static string VisualText(Page page)
         {
-            return string.Join("\n", document.GetPages().Select(page => page.Text));
+            return string.Join("\n", page.Letters
+                .GroupBy(letter => Math.Round(letter.StartBaseLine.Y))
+                .OrderByDescending(line => line.Key)
+                .Select(line => string.Concat(line.OrderBy(letter => letter.StartBaseLine.X).Select(letter => letter.Value))));
         }
     }
 }
