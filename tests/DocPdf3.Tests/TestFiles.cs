@@ -43,15 +43,35 @@ namespace DocPdf3.Tests
             return Write(folder, "DocPdf3.ini", string.Join("\n", ini) + "\n");
         }
 
+        /// <summary>folder の images に 40x20 の赤い x.png を置き、そのパスを返す</summary>
+        public static string Png(string folder)
+        {
+            string path = Path.Combine(folder, "images", "x.png");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, System.Convert.FromBase64String(
+                "iVBORw0KGgoAAAANSUhEUgAAACgAAAAUCAIAAABwJOjsAAAAI0lEQVR42u3NsQ0AAAjAoP7/tJ7hIAk7TZ1ILBaLxWKx+E+8ffodDqIehz0AAAAASUVORK5CYII="));
+            return path;
+        }
+
         /// <summary>text を a.txt に書いて clsTxt2Pdf で変換し、PDF を開く</summary>
         public static PdfDocument Convert(string text, string css = "", params string[] ini)
         {
-            string folder = NewFolder();
+            return ConvertIn(NewFolder(), text, css, ini);
+        }
+
+        public static PdfDocument ConvertIn(string folder, string text, string css, params string[] ini)
+        {
             string pdfFileName = Path.Combine(folder, "out.pdf");
             clsTxt2Pdf pdf = new clsTxt2Pdf(pdfFileName, Ini(folder, ini), Write(folder, "Default.css", css));
             pdf.ConvertFromFileToPdf(Write(folder, "a.txt", text));
             pdf.Close();
             return PdfDocument.Open(pdfFileName);
+        }
+
+        /// <summary>頁の中で text を含む最初の語</summary>
+        public static Word FirstWord(Page page, string text)
+        {
+            return page.GetWords().First(word => word.Text.Contains(text));
         }
 
         /// <summary>頁の文字を上から行ごとに、行の中は左から並べたテキスト</summary>
