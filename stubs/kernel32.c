@@ -147,11 +147,12 @@ int GetPrivateProfileString(const char *appName, const char *keyName, const char
     return copied;
 }
 
-static void append_key(BUFFER *b, const char *keyName, const char *value)
+/* Appends the three parts and a line end, as a line of their own: "key=value", "[section]". */
+static void append_line(BUFFER *b, const char *name, const char *separator, const char *value)
 {
     if (b->length > 0 && b->text[b->length - 1] != '\n') append(b, "\n", 1);
-    append(b, keyName, strlen(keyName));
-    append(b, "=", 1);
+    append(b, name, strlen(name));
+    append(b, separator, strlen(separator));
     append(b, value, strlen(value));
     append(b, "\n", 1);
 }
@@ -162,7 +163,7 @@ int WritePrivateProfileString(const char *appName, const char *keyName, const ch
     char *text = read_file(fileName), *name;
     const char *p, *line;
     BUFFER out = { NULL, 0, 0 };
-    int inSection = 0, done = keyName == NULL || value == NULL;
+    int inSection = 0, done = keyName == NULL || value == NULL, written = 0;
     FILE *f;
     LINE l;
 
@@ -179,7 +180,7 @@ int WritePrivateProfileString(const char *appName, const char *keyName, const ch
         if (l.kind == 1) {
             /* A key not yet in its section goes at the section's end. */
             if (inSection && !done) {
-                append_key(&out, keyName, value);
+                append_line(&out, keyName, "=", value);
                 done = 1;
             }
             inSection = same(l.name, l.name_end, appName);
@@ -187,7 +188,7 @@ int WritePrivateProfileString(const char *appName, const char *keyName, const ch
         if (inSection && (keyName == NULL || (l.kind == 2 && same(l.name, l.name_end, keyName)))) {
             /* The section, or the key, is deleted; a new value takes the key's line. */
             if (keyName != NULL && !done) {
-                append_key(&out, keyName, value);
+                append_line(&out, keyName, "=", value);
                 done = 1;
             }
             continue;
@@ -195,23 +196,18 @@ int WritePrivateProfileString(const char *appName, const char *keyName, const ch
         append(&out, line, (size_t)(p - line));
     }
     if (!done) {
-        if (!inSection) {
-            if (out.length > 0 && out.text[out.length - 1] != '\n') append(&out, "\n", 1);
-            append(&out, "[", 1);
-            append(&out, appName, strlen(appName));
-            append(&out, "]\n", 2);
-        }
-        append_key(&out, keyName, value);
+        if (!inSection) append_line(&out, "[", appName, "]");
+        append_line(&out, keyName, "=", value);
     }
     free(text);
 
     name = unix_path(fileName);
     f = fopen(name, "wb");
     free(name);
-    if (f != NULL && fwrite(out.text, 1, out.length, f) == out.length && fclose(f) == 0) {
-        free(out.text);
-        return 1;
+    if (f != NULL) {
+        written = fwrite(out.text, 1, out.length, f) == out.length;
+        written = fclose(f) == 0 && written;
     }
     free(out.text);
-    return 0;
+    return written;
 }
