@@ -61,11 +61,16 @@ namespace DocPdf3.Tests
 
         public static PdfDocument ConvertIn(string folder, string text, string css, params string[] ini)
         {
-            string pdfFileName = Path.Combine(folder, "out.pdf");
-            clsTxt2Pdf pdf = new clsTxt2Pdf(pdfFileName, Ini(folder, ini), Write(folder, "Default.css", css));
+            clsTxt2Pdf pdf = NewTxt2Pdf(folder, css, ini);
             pdf.ConvertFromFileToPdf(Write(folder, "a.txt", text));
             pdf.Close();
-            return PdfDocument.Open(pdfFileName);
+            return PdfDocument.Open(Path.Combine(folder, "out.pdf"));
+        }
+
+        /// <summary>folder に書いた設定ファイルと CSS で folder の out.pdf を作る clsTxt2Pdf</summary>
+        public static clsTxt2Pdf NewTxt2Pdf(string folder, string css = "", params string[] ini)
+        {
+            return new clsTxt2Pdf(Path.Combine(folder, "out.pdf"), Ini(folder, ini), Write(folder, "Default.css", css));
         }
 
         /// <summary>頁の中で text を含む最初の語</summary>

@@ -111,14 +111,13 @@ namespace DocPdf3.Tests
         public void Titles_ChooseTheirFaceAndLinksGoToTheTitleOfAnotherFile()
         {
             string folder = TestFiles.NewFolder();
-            string pdfFileName = Path.Combine(folder, "out.pdf");
-            clsTxt2Pdf pdf = new clsTxt2Pdf(pdfFileName, TestFiles.Ini(folder), TestFiles.Write(folder, "Default.css", ""));
+            clsTxt2Pdf pdf = TestFiles.NewTxt2Pdf(folder);
             pdf.ConvertFromFileToPdf(TestFiles.Write(folder, "a.txt", "Title A\nsee <a href=\"b.htm\">link</a>\n"));
             pdf.NewPage();
             pdf.ConvertFromFileToPdf(TestFiles.Write(folder, "b.txt", "日本語の題\nbody\n"));
             pdf.Close();
 
-            using (PdfDocument document = PdfDocument.Open(pdfFileName))
+            using (PdfDocument document = PdfDocument.Open(Path.Combine(folder, "out.pdf")))
             {
                 Assert.EndsWith("+LiberationSans-Bold", document.GetPage(1).Letters[0].FontName);
                 Assert.EndsWith("+IPAPGothic", document.GetPage(2).Letters[0].FontName);
@@ -182,9 +181,8 @@ namespace DocPdf3.Tests
         public void MakeOutline_NestsEntriesAsTheirLevelsSay()
         {
             string folder = TestFiles.NewFolder();
-            string pdfFileName = Path.Combine(folder, "out.pdf");
             string textFileName = TestFiles.Write(folder, "a.txt", "Title\nbody\n");
-            clsTxt2Pdf pdf = new clsTxt2Pdf(pdfFileName, TestFiles.Ini(folder), TestFiles.Write(folder, "Default.css", ""));
+            clsTxt2Pdf pdf = TestFiles.NewTxt2Pdf(folder);
             pdf.ConvertFromFileToPdf(textFileName);
             int[] levels = { 0, 1, 1, 2, 1, 0, 1 };
             List<FILEDATA> list = new List<FILEDATA>();
@@ -199,7 +197,7 @@ namespace DocPdf3.Tests
             pdf.MakeOutline(list);
             pdf.Close();
 
-            using (PdfDocument document = PdfDocument.Open(pdfFileName))
+            using (PdfDocument document = PdfDocument.Open(Path.Combine(folder, "out.pdf")))
             {
                 Bookmarks bookmarks;
                 Assert.True(document.TryGetBookmarks(out bookmarks));
