@@ -388,17 +388,17 @@ namespace DocPdf3
 			{
         case "ＭＳ Ｐ明朝":
 				case "ｍｓｐ明朝":
-        case "MS-PMINCHO":
+        case "ms-pmincho":
           baseFont = clsTxt2Pdf.FBaseFontPMincho;
 					break;
 				case "ＭＳ ゴシック":
 				case "ｍｓゴシック":
-				case "MS-Gothic":
+				case "ms-gothic":
           baseFont = clsTxt2Pdf.FBaseFontGothic;
 					break;
         case "ＭＳ Ｐゴシック":
         case "ｍｓｐゴシック":
-        case "MS-PGothic":
+        case "ms-pgothic":
           baseFont = clsTxt2Pdf.FBaseFontPGothic;
           break;
 				default:
@@ -497,7 +497,9 @@ namespace DocPdf3
       Regex r;
 
       //まずスタイルシートのセレクタを取っておく
-      r = new Regex("([.:0-9a-z]+){");
+      // The selector is all the text before each '{' since the last '}', ';' (after @charset)
+      // or '/' (the end of a comment), so every brace block gets exactly one entry.
+      r = new Regex("([^{};/]*){");
       MatchCollection mc = r.Matches(src);
       if (mc.Count > 0)
       {
@@ -511,8 +513,7 @@ namespace DocPdf3
       int pos1;
       int pos2;
       string s;
-      // The i-th selector is paired with the i-th brace block; the two lists only line up when
-      // every selector regex match has exactly one block.
+      // The i-th selector is paired with the i-th brace block.
       for (int i = 0; i < classList.Count; i++)
       {
         pos1 = src.IndexOf("{", pos);
@@ -530,6 +531,8 @@ namespace DocPdf3
 			StyleData stl;
 			for (int i = 0 ; i < stlList.Count ; i++)
 			{
+				// A selector list such as "pre,blockquote" gives the rules to each of its selectors.
+				foreach (string tag in classList[i].Split(','))
 				foreach (string item in stlList[i].Split(';'))
 				{
 					// Splits on ':' and keeps only the first two parts, so a value that itself
@@ -538,7 +541,7 @@ namespace DocPdf3
           if (attrs.Length >= 2)
           {
             stl = new StyleData();
-            stl.Tag = classList[i];
+            stl.Tag = tag;
             stl.Property = attrs[0];
             stl.Value = attrs[1];
             FStyleList.Add(stl);
@@ -578,8 +581,9 @@ namespace DocPdf3
     {
       string src;
       StringBuilder sb = new StringBuilder();
-      // The encoding is detected from the file's first bytes; if the guess fails it is null.
-      System.Text.Encoding enc = melnolin.TextEncoding.GetEncodingFromFile(cssFileName);
+      // The encoding is detected from the file's first bytes; if the guess fails the system's
+      // default encoding is used.
+      System.Text.Encoding enc = melnolin.TextEncoding.GetEncodingFromFile(cssFileName) ?? System.Text.Encoding.Default;
 
       StreamReader sr = new StreamReader(cssFileName, enc);
       // Lines are joined with no separator; this is safe because all spaces are removed next

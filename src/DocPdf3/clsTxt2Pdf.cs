@@ -289,8 +289,8 @@ namespace DocPdf3
         {
             FTextList.Clear();
 
-            // Encodingを調べてテキストファイルを読み込む
-            Encoding encoding = melnolin.TextEncoding.GetEncodingFromFile(textFileName);
+            // Encodingを調べてテキストファイルを読み込む（判定できない場合はシステムの既定）
+            Encoding encoding = melnolin.TextEncoding.GetEncodingFromFile(textFileName) ?? Encoding.Default;
             StreamReader sr = new StreamReader(textFileName, encoding);
             // Reads all lines. Line endings are removed, so each entry is a single line, as
             // DoLineText requires.
@@ -585,7 +585,7 @@ namespace DocPdf3
             s = list[index];
             // The class name picks the style as "pre.<name>". Without it the plain "pre" style is
             // used.
-            Match m = Regex.Match(s, "class[ =\"]+([ 0-9a-zA-Z]+)[ \"]+");
+            Match m = Regex.Match(s, "class[ =\"]+([- _0-9a-zA-Z]+)[ \"]+");
             if (m.Success)
             {
                 stag = "pre." + m.Groups[1].Value;
@@ -671,10 +671,12 @@ namespace DocPdf3
                 rows.Add(Regex.Replace(list[i], "\t+", "\t"));
             }
 
-            // 列数を調べて　配列を確保する
+            // 列数を調べて　配列を確保する（列数は一番多い行に合わせ、少ない行は空のセルで埋める）
             string s = rows[0];
             string[] ss = s.Split('\t');
-            int ccount = ss.Length;
+            int ccount = 0;
+            foreach (string row in rows) ccount = Math.Max(ccount, row.Split('\t').Length);
+            for (int n = 0; n < rows.Count; n++) rows[n] += new string('\t', ccount - rows[n].Split('\t').Length);
             float[] reqWidths = new float[ccount];
             float[] maxWidths = new float[ccount];
 
@@ -971,9 +973,9 @@ namespace DocPdf3
 
         private string GetLocalGotoName(string s)
         {
-            // Strips ".htm" so the link target matches the destination name set by DoTitle, which
-            // is the file name without its extension.
-            s = s.Replace(".htm", "");
+            // Strips ".htm" or ".html" so the link target matches the destination name set by
+            // DoTitle, which is the file name without its extension.
+            s = Regex.Replace(s, @"\.html?", "");
             Match m = Regex.Match(s, "href[ =\"]*([-_0-9a-zA-Z]+)[\"]*");
             s = m.Groups[1].Value;
             return s;

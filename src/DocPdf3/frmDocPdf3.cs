@@ -124,7 +124,7 @@ namespace DocPdf3
         /// </summary>
         private string ReadTitle(string fileName)
         {
-            Encoding encoding = melnolin.TextEncoding.GetEncodingFromFile(fileName);
+            Encoding encoding = melnolin.TextEncoding.GetEncodingFromFile(fileName) ?? Encoding.Default;
             using (StreamReader sr = new StreamReader(fileName, encoding))
             {
                 return sr.ReadLine();

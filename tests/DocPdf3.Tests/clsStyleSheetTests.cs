@@ -43,6 +43,31 @@ namespace DocPdf3.Tests
         }
 
         [Fact]
+        public void Load_EverySelectorKeepsItsOwnBlockAndAnUndetectedEncodingIsRead()
+        {
+            clsStyleSheet css = Css("@charset \"utf-8\";\n/* notes */\npre.code-block { margin-left: 20pt; }\n" +
+                "* { border-width: 3pt; }\npre, blockquote { border-style: solid; }\nth { text-align: right; }\n");
+            Assert.Equal(20f, css.GetPreMarginLeft("pre.code-block"));
+            Assert.Equal(15, css.GetPreBorderStyle("pre"));
+            Assert.Equal(15, css.GetBlockquoteBorderStyle());
+            Assert.Equal(0.1f, css.GetBlockquoteBorderWidth());
+            Assert.Equal(2, css.GetThTextAlign());
+
+            // "明朝" の UTF-8 は Shift_JIS としても同じバイト数に読めるので、文字コードは判定できない
+            Assert.Equal(2, Css("/* 明朝 */\nth { text-align: right; }\n").GetThTextAlign());
+        }
+
+        [Fact]
+        public void GetPreFont_TakesTheLatinFontNames()
+        {
+            TestFiles.Convert("Title\n").Dispose();
+            clsStyleSheet css = Css("pre.a { font-family: MS-PMincho; }\npre.b { font-family: MS-Gothic; }\npre.c { font-family: MS-PGothic; }\n");
+            Assert.Same(clsTxt2Pdf.FBaseFontPMincho, css.GetPreFont("pre.a").BaseFont);
+            Assert.Same(clsTxt2Pdf.FBaseFontGothic, css.GetPreFont("pre.b").BaseFont);
+            Assert.Same(clsTxt2Pdf.FBaseFontPGothic, css.GetPreFont("pre.c").BaseFont);
+        }
+
+        [Fact]
         public void Values_BorderStylesColoursAndThAlignment()
         {
             clsStyleSheet css = Css("blockquote { border-style: dotted; background-color: red; }\n" +
@@ -62,8 +87,8 @@ namespace DocPdf3.Tests
         [Fact]
         public void PreClassRules_ReachThePreBlockOfThatClass()
         {
-            using (PdfDocument document = TestFiles.Convert("Title\n<pre class=\"code\">\nin the block\n</pre>\nafter\n",
-                "pre { background-color: #0000ff; }\npre.code { margin-left: 91pt; background-color: #ff0000; }\n"))
+            using (PdfDocument document = TestFiles.Convert("Title\n<pre class=\"code-block\">\nin the block\n</pre>\nafter\n",
+                "pre { background-color: #0000ff; }\npre.code-block { margin-left: 91pt; background-color: #ff0000; }\n"))
             {
                 UglyToad.PdfPig.Content.Page page = document.GetPage(1);
                 UglyToad.PdfPig.Graphics.PdfPath cell = page.Paths.Single(path => path.IsFilled);

@@ -90,6 +90,31 @@ namespace DocPdf3.Tests
         }
 
         [Fact]
+        public void Table_TakesTheMostCellsOfAnyRowAndShortRowsKeepTheirColumns()
+        {
+            using (PdfDocument document = TestFiles.Convert("Title\nA\tB\nC\tD\tE\nF\tG\nAfter table\n"))
+            {
+                Page page = document.GetPage(1);
+                Assert.Contains("CDE", TestFiles.VisualText(page));
+                Assert.Contains("After table", page.Text);
+                double left = TestFiles.FirstWord(page, "A").Letters[0].StartBaseLine.X;
+                Assert.Equal(left, TestFiles.FirstWord(page, "C").Letters[0].StartBaseLine.X, 1);
+                Assert.Equal(left, TestFiles.FirstWord(page, "F").Letters[0].StartBaseLine.X, 1);
+                Assert.Equal(TestFiles.FirstWord(page, "B").Letters[0].StartBaseLine.X, TestFiles.FirstWord(page, "G").Letters[0].StartBaseLine.X, 1);
+            }
+        }
+
+        [Fact]
+        public void ConvertFromFileToPdf_ReadsAFileWhoseEncodingIsNotTold()
+        {
+            // "明朝" の UTF-8 は Shift_JIS としても同じバイト数に読めるので、文字コードは判定できない
+            using (PdfDocument document = TestFiles.Convert("明朝\nbody text\n"))
+            {
+                Assert.Contains("body text", document.GetPage(1).Text);
+            }
+        }
+
+        [Fact]
         public void InlineTags_SetBoldItalicAndColour()
         {
             using (PdfDocument document = TestFiles.Convert("Title\nplain <b>bold</b> <i>italic</i> <font color=\"red\">red</font>\n"))
