@@ -28,7 +28,7 @@ namespace melnolin
       }
 
       //ファイルを開く
-      FileStream fs = new FileStream(fileName, System.IO.FileMode.Open);
+      FileStream fs = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
       BinaryReader br = new BinaryReader(fs);
       //ファイルから指定バイト数分取得
       if (fs.Length > 1000)
@@ -173,7 +173,7 @@ namespace melnolin
               EUCgCount += 2;
               i++;
             }
-            else if (length - 2 > i && b1 == 0x8E && b2 >= 0xA1 && b2 <= 0xFE
+            else if (length - 2 > i && b1 == 0x8F && b2 >= 0xA1 && b2 <= 0xFE
                      && (byte)bytes[i + 2] >= 0xA1 && (byte)bytes[i + 2] <= 0xFE)
             {
               EUCgCount += 3;

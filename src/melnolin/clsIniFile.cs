@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.IO;
 using System.Drawing;
+using System.Text.RegularExpressions;
 
 namespace melnolin
 {
@@ -58,6 +59,7 @@ namespace melnolin
 
 		/// <summary>
 		/// System.Drawing.Color構造体の名前とFromNameが使用可能な色名から色を決定します。
+		/// 名前のない色は "Color [A=255, R=1, G=2, B=3]" の A, R, G, B の値から決定します。
 		/// </summary>
 		/// <param name="s">Color指定値</param>
 		/// <returns>System.Drawing.Color構造体</returns>
@@ -66,6 +68,11 @@ namespace melnolin
 			int posStart = s.IndexOf("[");
 			int posEnd = s.IndexOf("]");
 
+			Match m = Regex.Match(s, @"\[A=(\d+), R=(\d+), G=(\d+), B=(\d+)\]");
+			if (m.Success)
+			{
+				return Color.FromArgb(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value), int.Parse(m.Groups[3].Value), int.Parse(m.Groups[4].Value));
+			}
 			return Color.FromName( s.Substring(posStart + 1, posEnd - posStart - 1) );
 		}
 

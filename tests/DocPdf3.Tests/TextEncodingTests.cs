@@ -1,3 +1,4 @@
+using System.IO;
 using System.Text;
 using melnolin;
 using Xunit;
@@ -27,6 +28,16 @@ namespace DocPdf3.Tests
             Assert.Equal(new UnicodeEncoding(false, true), TextEncoding.GetEncoding(little));
             Assert.Equal(new UnicodeEncoding(false, true), TextEncoding.GetEncoding(Join(new byte[] { 0xFF, 0xFE }, little)));
             Assert.Equal(new UnicodeEncoding(true, true), TextEncoding.GetEncoding(Join(new byte[] { 0xFE, 0xFF }, big)));
+        }
+
+        [Fact]
+        public void GetEncodingFromFile_ReadsAFileThatIsHeldOpenForReading()
+        {
+            string path = TestFiles.Write(TestFiles.NewFolder(), "held.txt", JAPANESE);
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.Same(Encoding.UTF8, TextEncoding.GetEncodingFromFile(path));
+            }
         }
 
         private static byte[] Join(byte[] bom, byte[] text)

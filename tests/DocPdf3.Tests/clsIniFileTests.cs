@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using melnolin;
 using Xunit;
@@ -15,17 +16,20 @@ namespace DocPdf3.Tests
         [Fact]
         public void TypedReads_GiveTheValueOrTheDefaultForAMissingKey()
         {
-            clsIniFile ini = NewIniFile("[Customize]\nBodyFontName = ＭＳ 明朝\nBodyFontSize=10.5\nImageAlign=2\nUsePageNumber=True\n");
+            clsIniFile ini = NewIniFile("[Customize]\nBodyFontName = ＭＳ 明朝\nBodyFontSize=10.5\nImageAlign=2\nUsePageNumber=True\nBack=Color [A=255, R=1, G=2, B=3]\n");
 
             Assert.Equal("ＭＳ 明朝", ini.GetString("customize", "bodyfontname", "x"));
             Assert.Equal(10.5f, ini.GetSingle("Customize", "BodyFontSize", 8.0f));
             Assert.Equal(2, ini.GetInt32("Customize", "ImageAlign", 0));
             Assert.True(ini.GetBoolean("Customize", "UsePageNumber", false));
+            Assert.Equal(Color.FromArgb(1, 2, 3), ini.GetColor("Customize", "Back", Color.Red));
 
             Assert.Equal("x", ini.GetString("Customize", "Missing", "x"));
             Assert.Equal(8.0f, ini.GetSingle("Other", "BodyFontSize", 8.0f));
             Assert.Equal(7, ini.GetInt32("Customize", "Missing", 7));
             Assert.False(ini.GetBoolean("Customize", "Missing", false));
+            Assert.Equal(Color.FromArgb(4, 5, 6), ini.GetColor("Customize", "Missing", Color.FromArgb(4, 5, 6)));
+            Assert.Equal(Color.Red, ini.GetColor("Customize", "Missing", Color.Red));
         }
 
         [Fact]

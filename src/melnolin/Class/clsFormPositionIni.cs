@@ -42,9 +42,12 @@ namespace melnolin.Class
       NativeMethods.GetWindowPlacement(new HandleRef(form, form.Handle), ref windowPlacement);
 
       // The normal (restored) rectangle is used, so a minimised or maximised window still saves
-      // its restored size.
-      left = windowPlacement.rcNormalPosition_left;
-      top = windowPlacement.rcNormalPosition_top;
+      // its restored size. It is in workspace coordinates, whose origin is the corner of the work
+      // area (the screen less the taskbar), so the work area's offset is added back to give the
+      // screen coordinates that ReadFromIniFile sets as Left and Top.
+      Screen screen = Screen.FromHandle(form.Handle);
+      left = windowPlacement.rcNormalPosition_left + screen.WorkingArea.Left - screen.Bounds.Left;
+      top = windowPlacement.rcNormalPosition_top + screen.WorkingArea.Top - screen.Bounds.Top;
       width = windowPlacement.rcNormalPosition_right - windowPlacement.rcNormalPosition_left;
       height = windowPlacement.rcNormalPosition_bottom - windowPlacement.rcNormalPosition_top;
 
