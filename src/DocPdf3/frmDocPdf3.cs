@@ -110,7 +110,14 @@ namespace DocPdf3
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                if (pdf != null) pdf.Close();
+                try
+                {
+                    if (pdf != null) pdf.Close();
+                }
+                catch (IOException)
+                {
+                    // 最初の頁に何も書く前に失敗した文書は、閉じるときも「頁がない」例外になる
+                }
                 return false;
             }
             finally
