@@ -72,7 +72,7 @@ namespace DocPdf3
     public int GetBlockquoteBorderStyle()
     {
       StyleData item;
-      int style = 0;
+      int style = PdfConversionDefaults.DEF_BLOCKQUOTE_BORDER_STYLE;
       for (int i = 0; i < FStyleList.Count; i++)
       {
         item = FStyleList[i];
@@ -80,12 +80,12 @@ namespace DocPdf3
         {
           if (item.Value == "none")
           {
-            style = 0;
+            style = PdfConversionDefaults.NO_BORDER;
           }
           else
           {
-            // 15 turns on all four sides of the border; any value other than "none" gives this.
-            style = 15;
+            // BOX turns on all four sides of the border; any value other than "none" gives this.
+            style = PdfConversionDefaults.BOX;
           }
         }
       }
@@ -98,7 +98,7 @@ namespace DocPdf3
     public float GetBlockquoteBorderWidth()
     {
       StyleData item;
-      float width = 0.1f;
+      float width = PdfConversionDefaults.DEF_BLOCKQUOTE_BORDER_WIDTH;
       for (int i = 0; i < FStyleList.Count; i++)
       {
         item = FStyleList[i];
@@ -134,7 +134,7 @@ namespace DocPdf3
     public int GetPreBorderStyle(string name)
     {
       StyleData item;
-      int style = 0;
+      int style = PdfConversionDefaults.DEF_PRE_BORDER_STYLE;
       for (int i = 0; i < FStyleList.Count; i++)
       {
         item = FStyleList[i];
@@ -142,11 +142,11 @@ namespace DocPdf3
         {
           if (item.Value == "none")
           {
-            style = 0;
+            style = PdfConversionDefaults.NO_BORDER;
           }
           else
           {
-            style = 15;
+            style = PdfConversionDefaults.BOX;
           }
         }
       }
@@ -159,7 +159,7 @@ namespace DocPdf3
     public float GetPreBorderWidth(string name)
     {
       StyleData item;
-      float width = 0.1f;
+      float width = PdfConversionDefaults.DEF_PRE_BORDER_WIDTH;
       for (int i = 0; i < FStyleList.Count; i++)
       {
         item = FStyleList[i];
@@ -178,10 +178,10 @@ namespace DocPdf3
     {
       // With no font-family rule this falls back to the default Mincho font; the name must match
       // one of the case labels in GetTextSharpFont.
-      string family = "ＭＳ 明朝";
-      float size = 8f;
-      int style = 0;
-      int weight = 0;
+      string family = PdfConversionDefaults.DEF_PRE_FONT_FAMILY;
+      float size = PdfConversionDefaults.DEF_PRE_FONT_SIZE;
+      int style = PdfConversionDefaults.DEF_PRE_FONT_STYLE;
+      int weight = PdfConversionDefaults.DEF_PRE_FONT_WEIGHT;
       StyleData item;
 
       for (int i = 0; i < FStyleList.Count; i++)
@@ -212,10 +212,10 @@ namespace DocPdf3
     //----------------------------------------------
     private int GetTextSharpFontStyle(string s)
     {
-      int style = 0;
+      int style = PdfConversionDefaults.NORMAL;
 
-      // 2 is the italic bit; only an exact "italic" turns it on.
-      if (s == "italic") style = 2;
+      // Only an exact "italic" turns on the italic bit.
+      if (s == "italic") style = PdfConversionDefaults.ITALIC;
 
       return style;
     }
@@ -225,10 +225,10 @@ namespace DocPdf3
     //----------------------------------------------
     private int GetTextSharpFontWeight(string s)
     {
-      int style = 0;
+      int style = PdfConversionDefaults.NORMAL;
 
-      // 1 is the bold bit; numeric weights such as 700 do not count.
-      if (s == "bold") style = 1;
+      // Only "bold" turns on the bold bit; numeric weights such as 700 do not count.
+      if (s == "bold") style = PdfConversionDefaults.BOLD;
 
       return style;
     }
@@ -239,7 +239,7 @@ namespace DocPdf3
     public float GetPreMarginLeft(string name)
     {
       StyleData item;
-      float length = 0;
+      float length = PdfConversionDefaults.DEF_PRE_MARGIN_LEFT;
       for (int i = 0; i < FStyleList.Count; i++)
       {
         item = FStyleList[i];
@@ -258,7 +258,7 @@ namespace DocPdf3
     {
       StyleData item;
       // Unlike blockquote and pre, tables have all borders on by default.
-      int style = 15;
+      int style = PdfConversionDefaults.DEF_TABLE_BORDER_STYLE;
 
       for (int i = 0; i < FStyleList.Count; i++)
       {
@@ -267,11 +267,11 @@ namespace DocPdf3
         {
           if (item.Value == "none")
           {
-            style = 0;
+            style = PdfConversionDefaults.NO_BORDER;
           }
           else
           {
-            style = 15;
+            style = PdfConversionDefaults.BOX;
           }
         }
       }
@@ -284,7 +284,7 @@ namespace DocPdf3
     public float GetTableBorderWidth()
     {
       StyleData item;
-      float width = 0.1f;
+      float width = PdfConversionDefaults.DEF_TABLE_BORDER_WIDTH;
 
       for (int i = 0; i < FStyleList.Count; i++)
       {
@@ -303,7 +303,7 @@ namespace DocPdf3
     public float GetTableMarginLeft()
     {
       StyleData item;
-      float length = 0;
+      float length = PdfConversionDefaults.DEF_TABLE_MARGIN_LEFT;
       for (int i = 0; i < FStyleList.Count; i++)
       {
         item = FStyleList[i];
@@ -339,7 +339,7 @@ namespace DocPdf3
 		public int GetThTextAlign()
 		{
 			StyleData item;
-			int alignMode = 0 ;
+			int alignMode = PdfConversionDefaults.DEF_TH_TEXT_ALIGN ;
 			for (int i = 0 ; i < FStyleList.Count ; i++)
 			{
 				item = FStyleList[i] ;
@@ -347,10 +347,10 @@ namespace DocPdf3
 				{
 					switch (item.Value)
 					{
-						// 0 left, 1 center, 2 right; any other value goes back to left.
-						case "right" : alignMode = 2 ; break;
-						case "center" : alignMode = 1 ; break;
-						default : alignMode = 0 ; break;
+						// Any other value goes back to left.
+						case "right" : alignMode = PdfConversionDefaults.ALIGN_RIGHT ; break;
+						case "center" : alignMode = PdfConversionDefaults.ALIGN_CENTER ; break;
+						default : alignMode = PdfConversionDefaults.ALIGN_LEFT ; break;
 					}
 				}
 			}
@@ -405,20 +405,20 @@ namespace DocPdf3
           baseFont = clsTxt2Pdf.FBaseFontMincho;
 					break;
 			}
-      // Merges the style and weight flags into one value: 1 bold, 2 italic, 3 both.
-      if (style == 0)
+      // Merges the style and weight flags into one value: bold, italic or both.
+      if (style == PdfConversionDefaults.NORMAL)
       {
-        if (weight == 0)
-          style = 0;
+        if (weight == PdfConversionDefaults.NORMAL)
+          style = PdfConversionDefaults.NORMAL;
         else
-          style = 1;
+          style = PdfConversionDefaults.BOLD;
       }
       else
       {
-        if (weight == 0)
-          style = 2;
+        if (weight == PdfConversionDefaults.NORMAL)
+          style = PdfConversionDefaults.ITALIC;
         else
-          style = 3;
+          style = PdfConversionDefaults.BOLDITALIC;
       }
 			return new Font(baseFont, size, style);
 		}//GetTextSharpFont

@@ -335,9 +335,8 @@ namespace DocPdf3
         {
             PdfPTable table = new PdfPTable(1);
             table.WidthPercentage = 94;
-            // An alignment of 1 centres the 94% table, which gives the note an inset on both
-            // sides.
-            table.HorizontalAlignment = 1;
+            // Centring the 94% table gives the note an inset on both sides.
+            table.HorizontalAlignment = PdfConversionDefaults.ALIGN_CENTER;
 
             Phrase ph = new Phrase();
             ph.Font = FFontDic["blockquote"];
@@ -345,8 +344,8 @@ namespace DocPdf3
             if (FImageFileName.Length > 0)
             {
                 Image img = Image.GetInstance(FImageFileName);
-                // The note icon is scaled to 64.5%, the same factor as inline images.
-                img.ScalePercent(64.5f);
+                // The note icon is scaled by the same factor as inline images.
+                img.ScalePercent(PdfConversionDefaults.IMG_SCALE_PERCENT);
                 Chunk ck = new Chunk(img, 0, 0, false);
                 ph.Add(ck);
                 ph.Add(new Chunk(" ", FFontDic["blockquote"]));
@@ -492,7 +491,7 @@ namespace DocPdf3
                             else
                             {
                                 Image img = Image.GetInstance(s);
-                                img.ScalePercent(64.5f);
+                                img.ScalePercent(PdfConversionDefaults.IMG_SCALE_PERCENT);
                                 // Images wider than the text area are scaled to its width and keep
                                 // their aspect ratio. For example, 600x300 on a 455-point area
                                 // becomes 455x227.5.
@@ -517,7 +516,7 @@ namespace DocPdf3
                                 }
                                 else
                                 {
-                                    img.Alignment = 0;
+                                    img.Alignment = PdfConversionDefaults.ALIGN_LEFT;
                                     ck = new Chunk(img, 0, 0, false);
                                     ph.Add(ck);
                                     ph.Add(new Chunk(" ", FFontDic["body"]));
@@ -602,7 +601,7 @@ namespace DocPdf3
             if (leftMargin < 1)
             {
                 table.WidthPercentage = 100;
-                table.HorizontalAlignment = 0;
+                table.HorizontalAlignment = PdfConversionDefaults.ALIGN_LEFT;
             }
             else
             {
@@ -610,7 +609,7 @@ namespace DocPdf3
                 // 455 wide with a margin of 45.5 gives 90%.
                 w2p = (FDocument.Right - FDocument.Left - leftMargin) * 100 / (FDocument.Right - FDocument.Left);
                 table.WidthPercentage = w2p;
-                table.HorizontalAlignment = 1;
+                table.HorizontalAlignment = PdfConversionDefaults.ALIGN_CENTER;
             }
 
             Phrase ph = new Phrase();
@@ -1035,8 +1034,8 @@ namespace DocPdf3
 
             // An empty value means notes are shown without an icon.
             FImageFileName = ini.GetString("Customize", "BlockquoteImageFile", "");
-            FImageAlign = ini.GetInt32("Customize", "ImageAlign", 0);
-            FTableAlign = ini.GetInt32("Customize", "TableAlign", 0);
+            FImageAlign = ini.GetInt32("Customize", "ImageAlign", PdfConversionDefaults.DEF_IMG_ALIGN);
+            FTableAlign = ini.GetInt32("Customize", "TableAlign", PdfConversionDefaults.DEF_TABLE_ALIGN);
 
             bool b = ini.GetBoolean("Customize", "UsePageNumber", false);
             if (b)
