@@ -37,7 +37,7 @@ namespace melnolin
       }
       else
       {
-        num = (int)Convert.ToInt32(fs.Length);
+        num = Convert.ToInt32(fs.Length);
       }
       byte[] bytes = br.ReadBytes(num);
       fs.Close();
@@ -59,16 +59,16 @@ namespace melnolin
 
       // Any byte above 0x7F or an ESC (0x1B) makes the data non-ASCII; ESC is what starts
       // ISO-2022-JP sequences.
-      bool AsIs = true;                       //ASCIIと仮定
+      bool IsAscii = true;                    //ASCIIと仮定
 
       for (int i = 0; i < length; i++)
       {
-        if ((byte)bytes[i] > 0x7F)            //ASCIIの範囲か？
-          AsIs = false;
-        if ((byte)bytes[i] == 0x1B)           //制御文字か？
-          AsIs = false;
+        if (bytes[i] > 0x7F)                  //ASCIIの範囲か？
+          IsAscii = false;
+        if (bytes[i] == 0x1B)                 //制御文字か？
+          IsAscii = false;
       }
-      if (AsIs == true)                       //ASCIIならば返す
+      if (IsAscii == true)                    //ASCIIならば返す
       {
         enc = Encoding.ASCII;
       }
@@ -78,9 +78,9 @@ namespace melnolin
         {
           // Bytes 0x00-0x06, 0x7F and 0xFF do not occur in the 8-bit Japanese encodings, so any
           // one of them points to UTF-16.
-          if ((byte)bytes[i] <= 0x06 ||       //Unicodeの判定(ヌル文字かいくつかの制御文字か）
-            (byte)bytes[i] == 0x7F ||
-            (byte)bytes[i] == 0xFF)
+          if (bytes[i] <= 0x06 ||             //Unicodeの判定(ヌル文字かいくつかの制御文字か）
+            bytes[i] == 0x7F ||
+            bytes[i] == 0xFF)
           {
             NgCount++;
             //UnicodeLE用判定
@@ -88,7 +88,7 @@ namespace melnolin
             {
               // A zero byte right after an ASCII byte is the high half of a little-endian UTF-16
               // ASCII character, e.g. "A" = 41 00.
-              if (((byte)bytes[i]) == 0x00 && ((byte)bytes[i - 1]) <= 0x7F)
+              if (bytes[i] == 0x00 && bytes[i - 1] <= 0x7F)
                 BgCount++;
             }
           }
@@ -110,8 +110,8 @@ namespace melnolin
         {
           for (int i = 0; i < length - 1; i++) //コード系を利用した判定
           {
-            byte b1 = (byte)bytes[i];
-            byte b2 = (byte)bytes[i + 1];
+            byte b1 = bytes[i];
+            byte b2 = bytes[i + 1];
 
             // The escape checks run in order; the last one found wins, and ESC followed by a byte
             // of 0x80 or more returns ASCII at once.
@@ -119,28 +119,28 @@ namespace melnolin
             {
               if (b2 >= 0x80)
                 return Encoding.ASCII;
-              if (length - 2 > i && b2 == 0x24 && (byte)bytes[i + 2] == 0x40)
+              if (length - 2 > i && b2 == 0x24 && bytes[i + 2] == 0x40)
               {
                 enc = Encoding.GetEncoding("iso-2022-jp");
               }
-              else if (length - 2 > i && b2 == 0x24 && (byte)bytes[i + 2] == 0x42)
+              else if (length - 2 > i && b2 == 0x24 && bytes[i + 2] == 0x42)
               {
                 enc = Encoding.GetEncoding("iso-2022-jp");
               }
-              else if (length - 5 > i && b2 == 0x26 && (byte)bytes[i + 2] == 0x40 && (byte)bytes[i + 3] == 0x1B && (byte)bytes[i + 4] == 0x24 && (byte)bytes[i + 5] == 0x42)
+              else if (length - 5 > i && b2 == 0x26 && bytes[i + 2] == 0x40 && bytes[i + 3] == 0x1B && bytes[i + 4] == 0x24 && bytes[i + 5] == 0x42)
               {
                 enc = Encoding.GetEncoding("iso-2022-jp");
               }
-              else if (length - 3 > i && b2 == 0x24 && (byte)bytes[i + 2] == 0x28 && (byte)bytes[i + 3] == 0x44)
+              else if (length - 3 > i && b2 == 0x24 && bytes[i + 2] == 0x28 && bytes[i + 3] == 0x44)
               {
                 enc = Encoding.GetEncoding("iso-2022-jp");
               }
-              else if (length - 2 > i && b2 == 0x28 && ((byte)bytes[i + 2] == 0x42 || (byte)bytes[i + 2] ==  0x4A))
+              else if (length - 2 > i && b2 == 0x28 && (bytes[i + 2] == 0x42 || bytes[i + 2] ==  0x4A))
               {
                 enc = Encoding.GetEncoding("iso-2022-jp");
                 continue;
               }
-              else if (length - 2 > i && b2 == 0x28 && (byte)bytes[i + 2] == 0x49)
+              else if (length - 2 > i && b2 == 0x28 && bytes[i + 2] == 0x49)
               {
                 enc = Encoding.GetEncoding("iso-2022-jp");
               }
@@ -150,8 +150,8 @@ namespace melnolin
           // the three sums compare how many bytes each encoding could explain.
           for (int i = 0; i < length - 1; i++) //Shift-JIS用のカウント
           {
-            byte b1 = (byte)bytes[i];
-            byte b2 = (byte)bytes[i + 1];
+            byte b1 = bytes[i];
+            byte b2 = bytes[i + 1];
 
             if ((b1 >= 0x81 && b1 <= 0x9F) || (b1 >= 0xE0 && b1 <= 0xFC))
             {
@@ -164,8 +164,8 @@ namespace melnolin
           }//for
           for (int i = 0; i < length - 1; i++) //EUC用カウント
           {
-            byte b1 = (byte)bytes[i];
-            byte b2 = (byte)bytes[i + 1];
+            byte b1 = bytes[i];
+            byte b2 = bytes[i + 1];
 
             if ((b1 >= 0xA1 && b1 <= 0xFE && b2 >= 0xA1 && b2 <= 0xFE) ||
                  (b1 == 0x8E && b2 >= 0xA1 && b2 <= 0xDF))
@@ -174,7 +174,7 @@ namespace melnolin
               i++;
             }
             else if (length - 2 > i && b1 == 0x8F && b2 >= 0xA1 && b2 <= 0xFE
-                     && (byte)bytes[i + 2] >= 0xA1 && (byte)bytes[i + 2] <= 0xFE)
+                     && bytes[i + 2] >= 0xA1 && bytes[i + 2] <= 0xFE)
             {
               EUCgCount += 3;
               i += 2;
@@ -182,8 +182,8 @@ namespace melnolin
           }//for
           for (int i = 0; i < length - 1; i++) //UTF-8用カウント
           {
-            byte b1 = (byte)bytes[i];
-            byte b2 = (byte)bytes[i + 1];
+            byte b1 = bytes[i];
+            byte b2 = bytes[i + 1];
 
             if (b1 >= 0xC0 && b1 <= 0xDF && b2 >= 0x80 && b2 <= 0xBF)
             {
@@ -191,7 +191,7 @@ namespace melnolin
               i++;
             }
             else if (length - 2 > i && b1 >= 0xE0 && b1 <= 0xEF && b2 >= 0x80 && b2 <= 0xBF
-                     && (byte)bytes[i + 2] >= 0x80 && (byte)bytes[i + 2] <= 0xBF)
+                     && bytes[i + 2] >= 0x80 && bytes[i + 2] <= 0xBF)
             {
               UTF8Count += 3;
               i += 2;
@@ -213,18 +213,18 @@ namespace melnolin
             enc = Encoding.UTF8;
           }
         }//if それ以外かどうかを判定
-      }//if AsIs
+      }//if IsAscii
 
       // The byte order comes from the BOM: FF FE is little-endian, FE FF is big-endian, and
       // without a BOM little-endian is assumed. Here bytes has at least two entries, since the
       // BgCount test needs i > 0.
       if (enc == Encoding.Unicode)       //確定しているUnicodeの判別
       {
-        if ((byte)bytes[0] == 0xFF && (byte)bytes[1] == 0xFE)
+        if (bytes[0] == 0xFF && bytes[1] == 0xFE)
         {
           enc = new UnicodeEncoding(false, true);
         }
-        else if ((byte)bytes[0] == 0xFE && (byte)bytes[1] == 0xFF)
+        else if (bytes[0] == 0xFE && bytes[1] == 0xFF)
         {
           enc = new UnicodeEncoding(true, true);
         }
