@@ -440,8 +440,7 @@ namespace DocPdf3
 		{
 			//CSSファイルが存在しない場合は空を返す
 			if (!File.Exists(cssFileName)) return (new List<StyleData>());
-			string src = "" ;
-      src = GetStyleSheetDataFromCSSFile(cssFileName);
+			string src = GetStyleSheetDataFromCSSFile(cssFileName);
 
       //取れなかった場合はこれで終了
       if (src == "") return new List<StyleData>();
@@ -469,8 +468,7 @@ namespace DocPdf3
           Match m = Regex.Match(src, "href=\"([- _0-9a-z]+).css\"");
           if (!m.Success)
             continue;
-          Group g = m.Groups[1];
-          fileName = g.Value + ".css";
+          fileName = m.Groups[1].Value + ".css";
           break;
         }
         else if (src.IndexOf("<style", StringComparison.CurrentCultureIgnoreCase) > 0)
@@ -478,8 +476,7 @@ namespace DocPdf3
           Match m = Regex.Match(src, @">([.]+)</style>");
           if (m.Success)
           {
-            Group g = m.Groups[1];
-            fileName = g.Value;
+            fileName = m.Groups[1].Value;
             break;
           }
         }

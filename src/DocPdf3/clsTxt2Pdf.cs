@@ -671,8 +671,8 @@ namespace DocPdf3
             }
 
             // 列数を調べて　配列を確保する（列数は一番多い行に合わせ、少ない行は空のセルで埋める）
-            string s = rows[0];
-            string[] ss = s.Split('\t');
+            string s;
+            string[] ss;
             int ccount = 0;
             foreach (string row in rows) ccount = Math.Max(ccount, row.Split('\t').Length);
             for (int n = 0; n < rows.Count; n++) rows[n] += new string('\t', ccount - rows[n].Split('\t').Length);
@@ -693,8 +693,7 @@ namespace DocPdf3
                         float w1 = 0;
                         float w0 = 0;
 
-                        string tx1 = ss[j];
-                        tx1 = tx1.Replace("<br>", "\t");
+                        string tx1 = ss[j].Replace("<br>", "\t");
                         string[] ss2 = tx1.Split('\t');
 
                         for (int k = 0; k < ss2.Length; k++)
@@ -777,8 +776,7 @@ namespace DocPdf3
             if (rows[0].StartsWith("＠"))
             {
                 k1 = 1;
-                string s2 = rows[0];
-                s2 = s2.TrimStart('＠');
+                string s2 = rows[0].TrimStart('＠');
 
                 string[] ss3 = s2.Split('\t');
                 foreach (string thText in ss3)
@@ -802,8 +800,7 @@ namespace DocPdf3
                 ss = s.Split('\t');
                 for (int j = 0; j < ss.Length; j++)
                 {
-                    Phrase comment = DoLineText(ss[j]);
-                    PdfPCell cell = new PdfPCell(comment);
+                    PdfPCell cell = new PdfPCell(DoLineText(ss[j]));
                     cell.Border = FStyle.GetTableBorderStyle();
                     cell.BorderWidth = FStyle.GetTableBorderWidth();
                     cell.PaddingBottom = 4;
@@ -1037,8 +1034,7 @@ namespace DocPdf3
             FImageAlign = ini.GetInt32("Customize", "ImageAlign", PdfConversionDefaults.DEF_IMG_ALIGN);
             FTableAlign = ini.GetInt32("Customize", "TableAlign", PdfConversionDefaults.DEF_TABLE_ALIGN);
 
-            bool b = ini.GetBoolean("Customize", "UsePageNumber", false);
-            if (b)
+            if (ini.GetBoolean("Customize", "UsePageNumber", false))
             {
                 Phrase ph = new Phrase("- ", FFontDic["body"]);
                 ph.Leading = FFontDic["body"].Size + FLineSpace;
